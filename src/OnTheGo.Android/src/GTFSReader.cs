@@ -55,7 +55,7 @@ namespace GOTrain
 
                 api_routes.RouteLongName = gtfsRoutes.RouteLongName;
                 api_routes.RouteShortName = gtfsRoutes.RouteShortName;
-                api_routes.RouteId = gtfsRoutes.route_id;
+                api_routes.RouteId = gtfsRoutes.RouteId;
                 routes.Add(api_routes);
 
             }

@@ -23,6 +23,11 @@ namespace GOTrain
             gSupport.SetUpHeader(this, "  Information Page", false);
             LoadPage();
         }
+        public override bool OnCreateOptionsMenu(IMenu menu)
+        {
+            MenuInflater.Inflate(Resource.Menu.menu_main, menu);
+            return true;
+        }
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
             switch (item.ItemId)
