@@ -104,13 +104,17 @@ namespace AndroidHost
             SystemIntents.Clear();
             Toasts.Clear();
             Dialogs.Clear();
-            return Start(app.GetTypes().Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true).Name);
+            return Start(app.GetTypes().Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true));
         }
 
         // Starts an activity by its class name, as `am start` does
         public static Activity Start(String name)
         {
-            Type type = App.GetTypes().Single(t => typeof(Activity).IsAssignableFrom(t) && (t.Name == name || t.FullName == name));
+            return Start(App.GetTypes().Single(t => typeof(Activity).IsAssignableFrom(t) && (t.Name == name || t.FullName == name)));
+        }
+
+        private static Activity Start(Type type)
+        {
             Run(() => StartActivity(new Intent(Top, type)));
             return Top;
         }

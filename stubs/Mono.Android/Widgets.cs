@@ -33,13 +33,15 @@ namespace Android.Widget
 
         public String Text { get; set; }
         public Color? TextColor { get; private set; }
-        public float TextSize { get; private set; }
 
         public void SetText(int resid) => Text = Context.Resources.GetString(resid);
 
         public void SetTextColor(Color color) => TextColor = color;
 
-        public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
+        // Sizes are not drawn here
+        public void SetTextSize(ComplexUnitType unit, float size)
+        {
+        }
     }
 
     public class Button : TextView
