@@ -140,6 +140,7 @@ namespace Android.App
     public class Fragment
     {
         public Activity Activity { get; internal set; }
+        public View View { get; internal set; }
 
         public virtual void OnCreate(Bundle savedInstanceState)
         {
@@ -168,10 +169,18 @@ namespace Android.App
             ViewGroup container = gActivity.FindViewById<ViewGroup>(containerId);
             fragment.Activity = gActivity;
             fragment.OnCreate(null);
-            View view = fragment.OnCreateView(gActivity.LayoutInflater, container, null);
-            if (view != null)
-                container.AddView(view);
+            fragment.View = fragment.OnCreateView(gActivity.LayoutInflater, container, null);
+            if (fragment.View != null)
+                container.AddView(fragment.View);
             gAdded.Add(new KeyValuePair<int, Fragment>(containerId, fragment));
+        }
+
+        // The fragments added to that container go, with their views
+        internal void Remove(int containerId)
+        {
+            ViewGroup container = gActivity.FindViewById<ViewGroup>(containerId);
+            gAdded.Where(f => f.Key == containerId).ToList().ForEach(f => container.Children.Remove(f.Value.View));
+            gAdded.RemoveAll(f => f.Key == containerId);
         }
     }
 
@@ -189,6 +198,12 @@ namespace Android.App
         {
             gSteps.Add(() => gManager.Attach(containerViewId, fragment));
             return this;
+        }
+
+        public FragmentTransaction Replace(int containerViewId, Fragment fragment)
+        {
+            gSteps.Add(() => gManager.Remove(containerViewId));
+            return Add(containerViewId, fragment);
         }
 
         // Runs through the looper, as on Android

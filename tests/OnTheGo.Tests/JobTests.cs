@@ -183,9 +183,13 @@ namespace OnTheGo.Tests
         public void J8_UnionStationListsPlatformsAndServiceStatusAndRefreshes()
         {
             Launch();
+            gApi.Queries.Clear();
             Host.Click(Resource.Id.UnionPlatformBtn);
 
             UnionPlatform union = Assert.IsType<UnionPlatform>(Host.Top);
+            ViewGroup container = Host.View<ViewGroup>(Resource.Id.fragmentContainer);
+            Assert.Single(container.Children);
+            Assert.Single(gApi.Queries, q => q.StartsWith("?stopid=UN&uid="));
             Assert.Equal(new[] { "  Union Platforms  ", "  Service Status  " }, union.ActionBar.Tabs.Select(t => t.Text));
             List<String[]> departures = Rows(Resource.Id.list1).Select(r => r.Split(" | ")).ToList();
             Assert.NotEmpty(departures);
@@ -198,7 +202,10 @@ namespace OnTheGo.Tests
             Assert.Equal(new[] { "Lakeshore West | On Time (#70AD47) | ",
                 "Stouffville | Delayed (#FF0000) | Signal repairs near Kennedy GO: trains may be up to 15 minutes late" }, Rows(Resource.Id.ServiceList));
 
+            Assert.Single(container.Children);
+
             Host.Tab(0);
+            Assert.Single(container.Children);
             gApi.Queries.Clear();
             Host.Menu(Resource.Id.menu_refresh);
             Assert.Contains(gApi.Queries, q => q.StartsWith("?stopid=UN&uid="));

@@ -54,7 +54,7 @@ namespace GOTrain
                  ClearRefreshMessage();
                 UnionPlatformFragment schedFrag = new UnionPlatformFragment();
                 FragmentTransaction ft = FragmentManager.BeginTransaction();
-                ft.Add(Resource.Id.fragmentContainer, schedFrag);
+                ft.Replace(Resource.Id.fragmentContainer, schedFrag);
                 ft.Commit();
             };
 
@@ -62,17 +62,21 @@ namespace GOTrain
                  ClearRefreshMessage();
                 var mapFrag = new ServiceFragment();
                 FragmentTransaction ft = FragmentManager.BeginTransaction();
-                ft.Add(Resource.Id.fragmentContainer, mapFrag);
+                ft.Replace(Resource.Id.fragmentContainer, mapFrag);
                 ft.Commit();
 
             };
             ActionBar.SetStackedBackgroundDrawable(new ColorDrawable(Color.ParseColor("#70AD47")));
             this.ActionBar.AddTab(unionTab);
             this.ActionBar.AddTab(srvTab); 
-            UnionPlatformFragment gFrag = new UnionPlatformFragment();
-            Android.App.FragmentTransaction transaction = FragmentManager.BeginTransaction();
-            transaction.Add(Resource.Id.fragmentContainer, gFrag);
-            transaction.Commit();
+            // The first tab added is selected at once and adds its own fragment
+            if (this.ActionBar.SelectedTab == null)
+            {
+                UnionPlatformFragment gFrag = new UnionPlatformFragment();
+                Android.App.FragmentTransaction transaction = FragmentManager.BeginTransaction();
+                transaction.Add(Resource.Id.fragmentContainer, gFrag);
+                transaction.Commit();
+            }
         }
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
