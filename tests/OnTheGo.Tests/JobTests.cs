@@ -224,6 +224,7 @@ namespace OnTheGo.Tests
             Assert.True(page.Settings.JavaScriptEnabled);
             Assert.NotNull(page.Client);
             Assert.Equal(Constants.MARKET_PLACE_URL, page.Url);
+            Assert.StartsWith("https://", page.Url);
             Host.Refresh(Resource.Id.swipeContainer);
             Assert.Equal(2, page.Loads);
             Assert.False(swipe.Refreshing);

@@ -30,7 +30,7 @@ namespace GOTrain
         #region URLs needed to be injected by services
 
         public const String INFO_URL = "/information/feedback";
-        public const String MARKET_PLACE_URL = "http://203.0.113.10:8000/home";
+        public const String MARKET_PLACE_URL = "https://203.0.113.10:8000/home";
 
         #endregion
 

@@ -60,7 +60,7 @@ namespace GOTrain
             union.Settings.JavaScriptEnabled = true;
             union.SetWebViewClient(new Android.Webkit.WebViewClient());
 
-            union.LoadUrl("http://203.0.113.10:8000/home");
+            union.LoadUrl("https://203.0.113.10:8000/home");
         }
 
     }
