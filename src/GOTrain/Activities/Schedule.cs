@@ -20,7 +20,7 @@ namespace GOTrain
         private DateTime gDate;
         private DataManager gDM;
         private bool gIsFave;
-        private int gRouteType = 2;
+        private int gRouteType = Constants.RouteTypeTrain;
 
         protected override void OnCreate(Bundle bundle)
         {

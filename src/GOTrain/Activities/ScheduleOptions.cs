@@ -18,7 +18,7 @@ namespace GOTrain
         private SupportFunctions gSupport = new SupportFunctions();
         private List<API_Stops> gStops;
         private String g_RouteTypeString;
-        private int g_RouteType = 2;
+        private int g_RouteType = Constants.RouteTypeTrain;
         private List<API_Routes> gRoutes;
         private List<API_Trips> gTrips;
 
@@ -31,7 +31,7 @@ namespace GOTrain
             g_RouteType = gSupport.GetRouteType(g_RouteTypeString);
 
             // Show Trip Dropdown
-            if (g_RouteType == 3)
+            if (g_RouteType == Constants.RouteTypeBus)
             {
                 SetContentView(Resource.Layout.ScheduleOptionsBus);
             }
@@ -47,7 +47,7 @@ namespace GOTrain
 
             gReader = new GTFSReader(this, "Data/", GTFS_Files);
 
-            if(g_RouteType == 3)
+            if(g_RouteType == Constants.RouteTypeBus)
             {
                 ActionBar.Title = " GO Bus Schedules";
             } else
@@ -84,7 +84,7 @@ namespace GOTrain
             progresspartner.Show();
 
             // Create a list of valid routes
-            if (g_RouteType == 2)
+            if (g_RouteType == Constants.RouteTypeTrain)
             {
                 this.gRoutes = await gReader.GetAllRoutesFromWeb(g_RouteType);
             }
@@ -96,7 +96,7 @@ namespace GOTrain
             // Display route name along with route short name for buses.
             foreach (API_Routes route in this.gRoutes)
             {
-                if (g_RouteType == 3)
+                if (g_RouteType == Constants.RouteTypeBus)
                 {
                     SpinnerRouteNames.Add("[" + route.RouteShortName + "] " + route.RouteLongName);
                 }
@@ -107,7 +107,7 @@ namespace GOTrain
             }
 
             // Add trip dropdowns for bus routes
-            if (g_RouteType == 3 && this.gRoutes.Count > 0)
+            if (g_RouteType == Constants.RouteTypeBus && this.gRoutes.Count > 0)
             {
                 Spinner tripSpinner = FindViewById<Spinner>(Resource.Id.Trip_Spinner);
 
@@ -142,7 +142,7 @@ namespace GOTrain
                 if (startSpinner.SelectedItemPosition < 0 || endSpinner.SelectedItemPosition < 0)
                     return;
 
-                if ((startSpinner.SelectedItemPosition > endSpinner.SelectedItemPosition) && (g_RouteType == 3))
+                if ((startSpinner.SelectedItemPosition > endSpinner.SelectedItemPosition) && (g_RouteType == Constants.RouteTypeBus))
                 {
                     Android.Widget.Toast.MakeText(this, "This start/end combination is not valid for this trip. Stops are listed in trip sequence - please make sure your end stop is after your start stop or select a different bus heading. ", Android.Widget.ToastLength.Long).Show();
                     return;
@@ -180,7 +180,7 @@ namespace GOTrain
             string selectedItem = gRoutes[e.Position].RouteLongName;
 
             // Call load stops directly if this is a train
-            if (this.g_RouteType == 2)
+            if (this.g_RouteType == Constants.RouteTypeTrain)
             {
                 LoadStations(selectedItem);
             }
@@ -227,7 +227,7 @@ namespace GOTrain
             ProgressDialog progresspartner = gSupport.DefaultDialog(this);
             progresspartner.Show();
 
-            if (g_RouteType == 2)
+            if (g_RouteType == Constants.RouteTypeTrain)
             {
                 this.gStops = await gReader.GetStopsOnRoute(selectedRoute, g_RouteType);
             } else

@@ -55,7 +55,7 @@ namespace GOTrain
             }
             else
             {
-                view.FindViewById<TextView>(Resource.Id.LineStatus).SetTextColor(Color.ParseColor("#70AD47"));
+                view.FindViewById<TextView>(Resource.Id.LineStatus).SetTextColor(Color.ParseColor(Constants.OTGGreenColor));
             }
             return view;
         }

@@ -27,9 +27,9 @@ namespace GOTrain {
 	    {
 	        if (Route.Equals("Bus"))
 	        {
-	            return 3;
+	            return Constants.RouteTypeBus;
 	        }
-	        return 2;
+	        return Constants.RouteTypeTrain;
 	    }
 	    public ProgressDialog DefaultDialog(Activity a)
 	    {
@@ -48,7 +48,7 @@ namespace GOTrain {
 	        activity.ActionBar.Title = title;
 	        activity.ActionBar.SetIcon(Android.Resource.Color.Transparent);
 	        activity.ActionBar.SetDisplayHomeAsUpEnabled(true);
-	        activity.ActionBar.SetHomeAsUpIndicator(2130837504);
+	        activity.ActionBar.SetHomeAsUpIndicator(Resource.Drawable.back_arrow);
 	        if (hide)
 	        {
 	            activity.ActionBar.Hide();

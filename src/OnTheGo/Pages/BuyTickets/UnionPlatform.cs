@@ -66,7 +66,7 @@ namespace GOTrain
                 ft.Commit();
 
             };
-            ActionBar.SetStackedBackgroundDrawable(new ColorDrawable(Color.ParseColor("#70AD47")));
+            ActionBar.SetStackedBackgroundDrawable(new ColorDrawable(Color.ParseColor(Constants.OTGGreenColor)));
             this.ActionBar.AddTab(unionTab);
             this.ActionBar.AddTab(srvTab); 
             // The first tab added is selected at once and adds its own fragment
