@@ -65,7 +65,7 @@ namespace GOTrain
 
         public const String OTGGreenColor = "#70AD47";  
 
-        public static Color background = new Color((int)Color.Rgb(0x70, 0xAD, 0x47));
+        public static Color background = Color.Rgb(0x70, 0xAD, 0x47);
 
         
     }

@@ -434,7 +434,7 @@ namespace GOTrain
 
             if (KeyValues.ContainsKey("RouteId"))
             {
-                trip.RouteId = (string)KeyValues["RouteId"];
+                trip.RouteId = KeyValues["RouteId"];
             }
 
             if (KeyValues.ContainsKey("ServiceId"))
@@ -478,42 +478,42 @@ namespace GOTrain
 
             if (KeyValues.ContainsKey("AgencyId"))
             {
-                route.AgencyId = (string)KeyValues["AgencyId"];
+                route.AgencyId = KeyValues["AgencyId"];
             }
 
             if (KeyValues.ContainsKey("RouteId"))
             {
-                route.RouteId = (string)KeyValues["RouteId"];
+                route.RouteId = KeyValues["RouteId"];
             }
 
             if (KeyValues.ContainsKey("RouteShortName"))
             {
-                route.RouteShortName = (string)KeyValues["RouteShortName"];
+                route.RouteShortName = KeyValues["RouteShortName"];
             }
 
             if (KeyValues.ContainsKey("RouteLongName"))
             {
-                route.RouteLongName = (string)KeyValues["RouteLongName"];
+                route.RouteLongName = KeyValues["RouteLongName"];
             }
 
             if (KeyValues.ContainsKey("RouteDescription"))
             {
-                route.RouteDescription = (string)KeyValues["RouteDescription"];
+                route.RouteDescription = KeyValues["RouteDescription"];
             }
 
             if (KeyValues.ContainsKey("RouteType"))
             {
-                route.RouteType = (string)KeyValues["RouteType"];
+                route.RouteType = KeyValues["RouteType"];
             }
 
             if (KeyValues.ContainsKey("RouteColor"))
             {
-                route.RouteColor = (string)KeyValues["RouteColor"];
+                route.RouteColor = KeyValues["RouteColor"];
             }
 
             if (KeyValues.ContainsKey("RouteTextColor"))
             {
-                route.RouteTextColor = (string)KeyValues["RouteTextColor"];
+                route.RouteTextColor = KeyValues["RouteTextColor"];
             }
 
             return route;
@@ -526,32 +526,32 @@ namespace GOTrain
 
             if (KeyValues.ContainsKey("RouteLongName"))
             {
-                schedule.RouteLongName = (string)KeyValues["RouteLongName"];
+                schedule.RouteLongName = KeyValues["RouteLongName"];
             }
 
             if (KeyValues.ContainsKey("Destination"))
             {
-                schedule.Destination = (string)KeyValues["Destination"];
+                schedule.Destination = KeyValues["Destination"];
             }
             
             if (KeyValues.ContainsKey("StopName"))
             {
-                schedule.StopName = (string)KeyValues["StopName"];
+                schedule.StopName = KeyValues["StopName"];
             }
             
             if (KeyValues.ContainsKey("Destination"))
             {
-                schedule.Destination = (string)KeyValues["Destination"];
+                schedule.Destination = KeyValues["Destination"];
             }
             
             if (KeyValues.ContainsKey("DepartureTime"))
             {
-                schedule.DepartureTime = (string)KeyValues["DepartureTime"];
+                schedule.DepartureTime = KeyValues["DepartureTime"];
             }
             
             if (KeyValues.ContainsKey("ArrivalTime"))
             {
-                schedule.ArrivalTime = (string)KeyValues["ArrivalTime"];
+                schedule.ArrivalTime = KeyValues["ArrivalTime"];
             }
 
             return schedule;
@@ -563,47 +563,47 @@ namespace GOTrain
 
             if(KeyValues.ContainsKey("StopId"))
             {
-                API_stops.StopId = (string)KeyValues["StopId"];
+                API_stops.StopId = KeyValues["StopId"];
             }
 
             if (KeyValues.ContainsKey("StopCode"))
             {
-                API_stops.StopCode = (string)KeyValues["StopCode"];
+                API_stops.StopCode = KeyValues["StopCode"];
             }
 
             if (KeyValues.ContainsKey("StopDescription"))
             {
-                API_stops.StopDescription = (string)KeyValues["StopDescription"];
+                API_stops.StopDescription = KeyValues["StopDescription"];
             }
 
             if (KeyValues.ContainsKey("StopLatitiude"))
             {
-                API_stops.StopLatitiude = (string)KeyValues["StopLatitiude"];
+                API_stops.StopLatitiude = KeyValues["StopLatitiude"];
             }
 
             if (KeyValues.ContainsKey("StopLongitude"))
             {
-                API_stops.StopLongitude = (string)KeyValues["StopLongitude"];
+                API_stops.StopLongitude = KeyValues["StopLongitude"];
             }
 
             if (KeyValues.ContainsKey("StopName"))
             {
-                API_stops.StopName = (string)KeyValues["StopName"];
+                API_stops.StopName = KeyValues["StopName"];
             }
 
             if (KeyValues.ContainsKey("StopTimezone"))
             {
-                API_stops.StopTimezone = (string)KeyValues["StopTimezone"];
+                API_stops.StopTimezone = KeyValues["StopTimezone"];
             }
 
             if (KeyValues.ContainsKey("WheelChairBoarding"))
             {
-                API_stops.WheelChairBoarding = (string)KeyValues["WheelChairBoarding"];
+                API_stops.WheelChairBoarding = KeyValues["WheelChairBoarding"];
             }
 
             if (KeyValues.ContainsKey("StopURL"))
             {
-                API_stops.StopURL = (string)KeyValues["StopURL"];
+                API_stops.StopURL = KeyValues["StopURL"];
             }
 
             return API_stops;

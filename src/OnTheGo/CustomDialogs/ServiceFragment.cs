@@ -71,17 +71,17 @@ namespace GOTrain
             ServiceStatusInfo up = new ServiceStatusInfo();
             if (KeyValues.ContainsKey("Line"))
             {
-                up.Line = (string)KeyValues["Line"];
+                up.Line = KeyValues["Line"];
                 result = true;
             }
             if (KeyValues.ContainsKey("Status"))
             {
-                up.Status = (string)KeyValues["Status"];
+                up.Status = KeyValues["Status"];
                 result = true;
             }
             if (KeyValues.ContainsKey("Details"))
             {
-                up.Details = (string)KeyValues["Details"];
+                up.Details = KeyValues["Details"];
                 result = true;
             }
             if (result == false)

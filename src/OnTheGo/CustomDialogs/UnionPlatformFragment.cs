@@ -57,22 +57,22 @@ namespace GOTrain
             UnionPlatformInfo up = new UnionPlatformInfo();
             if (KeyValues.ContainsKey("time"))
             {
-                up.time = (string)KeyValues["time"];
+                up.time = KeyValues["time"];
                 result = true;
             }
             if (KeyValues.ContainsKey("route"))
             {
-                up.route = (string)KeyValues["route"];
+                up.route = KeyValues["route"];
                 result = true;
             }
             if (KeyValues.ContainsKey("platform"))
             {
-                up.platform = (string)KeyValues["platform"];
+                up.platform = KeyValues["platform"];
                 result = true;
             }
             if (KeyValues.ContainsKey("information"))
             {
-                up.information = (string)KeyValues["information"];
+                up.information = KeyValues["information"];
                 result = true;
             }
             if (result == false)
