@@ -30,10 +30,8 @@ namespace GOTrain
 
             gSupport.SetUpHeader(this, "", false);
 
-            Android.Content.Res.AssetManager GTFS_Files = Assets;
-
             gDM = new DataManager(this);
-            gReader = new GTFSReader(this, "Data/", GTFS_Files);
+            gReader = new GTFSReader(this, "Data/", Assets);
 
             String routeName = Intent.GetStringExtra("RouteName") ?? "Data not available";
             String startStopId = Intent.GetStringExtra("StartStopId") ?? "Data not available";

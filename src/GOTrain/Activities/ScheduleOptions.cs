@@ -43,9 +43,7 @@ namespace GOTrain
 
             gSupport.SetUpHeader(this, "", false);
 
-            Android.Content.Res.AssetManager GTFS_Files = Assets;
-
-            gReader = new GTFSReader(this, "Data/", GTFS_Files);
+            gReader = new GTFSReader(this, "Data/", Assets);
 
             if(g_RouteType == Constants.RouteTypeBus)
             {
@@ -167,7 +165,6 @@ namespace GOTrain
         }
 
         private void TripSpinner_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e) {
-            Spinner spinner = (Spinner)sender;
             string selectedItem = gTrips[e.Position].TripHeadSign;
 
             if (!selectedItem.Equals("All"))

@@ -23,7 +23,7 @@ namespace GOTrain
 
             Support.SetUpHeader(this, "GO Train Schedule", true);
 
-            String UID = Support.GetUniqueId(this);
+            Support.GetUniqueId(this);
 
             String APP_ID = "@string/APP_ID";
 

@@ -50,10 +50,7 @@ namespace GOTrain
         {
             List<ServiceStatusInfo> servicesList = new List<ServiceStatusInfo>();
             string url = "http://www.transitinfo.example:80/api/PlatformInfo?stopid=UN&TypeOfInfo=ServiceStatus";
-            JsonValue tickData = await gComms.getWebApiData(url, null);
-
-
-            JsonValue jsonList = tickData;
+            JsonValue jsonList = await gComms.getWebApiData(url, null);
             if (jsonList != null)
             {
                 for (int i = 0; i < jsonList.Count; i++)

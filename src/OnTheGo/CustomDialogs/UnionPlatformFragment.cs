@@ -37,8 +37,7 @@ namespace GOTrain
         {
             List<UnionPlatformInfo> upList = new List<UnionPlatformInfo>();
             string url = "http://www.transitinfo.example:80/api/PlatformInfo?stopid=UN";
-            JsonValue tickData = await gComms.getWebApiData(url, null);
-            JsonValue jsonList = tickData;
+            JsonValue jsonList = await gComms.getWebApiData(url, null);
             if (jsonList != null)
             {
                 for (int i = 0; i < jsonList.Count; i++)
