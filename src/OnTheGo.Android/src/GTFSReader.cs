@@ -35,7 +35,7 @@ namespace GOTrain
             DM = new DataManager(context);
             ca = new Comms(context);
 
-            //GO-285 Analytics
+            // Analytics
             gSupport = new SupportFunctions();
             gUid = gSupport.GetUniqueId(context);
         }
